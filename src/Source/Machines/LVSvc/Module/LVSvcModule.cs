@@ -68,7 +68,7 @@ namespace RaltaLia.Instruments.LVSvc
         public virtual int Initialize()
         {
             // add the real code-behind module form
-            this.Controls.Add(new LVSvcModuleForm(mParentWindow));
+            this.Controls.Add(this.moduleForm = new LVSvcModuleForm(mParentWindow));
             return 0;
         }
 

@@ -17,8 +17,8 @@ namespace RaltaLia.Instruments.LVSvc.Resources.Translation
             get { return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName; }
         }
 
-        private static string res = "\\LVSvc.ExternalRes.dll";
-        private static string entryAssemblyName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\";
+        private static string res = Path.DirectorySeparatorChar + "LVSvc.ExternalRes.dll";
+        private static string entryAssemblyName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + Path.DirectorySeparatorChar;
         internal static String ResPath
         {
             get { return entryAssemblyName + Culture + res; }
@@ -33,7 +33,7 @@ namespace RaltaLia.Instruments.LVSvc.Resources.Translation
                 }
                 catch (FileNotFoundException fnfe)
                 {
-                    Assembly a = Assembly.LoadFrom(entryAssemblyName + "en" + "\\" + res);
+                    Assembly a = Assembly.LoadFrom(entryAssemblyName + "en" + Path.DirectorySeparatorChar + res);
                     Trace.WriteLine("LVSvcImageRes: " + fnfe.ToString());
                     return a;
                 }

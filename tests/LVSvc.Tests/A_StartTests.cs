@@ -1,0 +1,23 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+using Xunit;
+
+namespace RaltaLia.Instruments.LVSvc.Tests
+{
+    public class A_StartTests : LVSvcTestBase
+    {
+        [Fact]
+        public void Job01_StartOpensTheWindowWithTheGridAndTheDaiSerialNumber()
+        {
+            Assert.True(UI(() => Form.Visible));
+            Assert.Same(Settings, UI(() => Find<PropertyGrid>(Form.SvcSettingsPanel, "propertyGrid").SelectedObject));
+            Assert.Contains("CtrlModeSVC", VisibleInGrid());
+            string status = UI(() => string.Join(" ", Find<StatusStrip>(Form, "statusStrip").Items.Cast<ToolStripItem>().Select(i => i.Text)));
+            Assert.Contains(Dai.GetModuleSerialNumber(), status);
+            Assert.Contains("connected", status);
+            Assert.Contains(Dai.GetCalls(), c => c.EndsWith("OpenSvc"));
+        }
+    }
+}
