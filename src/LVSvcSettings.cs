@@ -60,6 +60,7 @@ namespace RaltaLia.Instruments.LVSvc
             this["Kp"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             this["Ki"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             this["PhaseAdjuster"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
+            this["StartStop"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
 
             this.rangeTimer = new System.Timers.Timer();
             this.rangeTimer.Elapsed += new ElapsedEventHandler(this.OnTimerRange);

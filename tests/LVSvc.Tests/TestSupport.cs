@@ -10,18 +10,25 @@ using System.Windows.Forms;
 using RaltaLia.LVDacEms.Host;
 using RaltaLia.Settings;
 using Xunit;
+using Xunit.Sdk;
 using Xunit.v3;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 [assembly: TestClassOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
+[assembly: TestCollectionOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
 [assembly: TestMethodOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
 
 namespace RaltaLia.Instruments.LVSvc.Tests
 {
     // The tests share one program, started once as the host stand-in starts it; they run in name order
     // (File > Close, which ends the program, runs last).
-    public class ByNameOrderer : ITestClassOrderer, ITestMethodOrderer
+#nullable enable
+    public class ByNameOrderer : ITestCollectionOrderer, ITestClassOrderer, ITestMethodOrderer
     {
+        public IReadOnlyCollection<TTestCollection> OrderTestCollections<TTestCollection>(IReadOnlyCollection<TTestCollection> testCollections) where TTestCollection : notnull, ITestCollection
+        {
+            return testCollections.OrderBy(c => c.TestCollectionDisplayName, StringComparer.Ordinal).ToList();
+        }
+
         public IReadOnlyCollection<TTestClass> OrderTestClasses<TTestClass>(IReadOnlyCollection<TTestClass> testClasses) where TTestClass : notnull, ITestClass
         {
             return testClasses.OrderBy(c => c.TestClassName, StringComparer.Ordinal).ToList();
@@ -32,6 +39,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             return testMethods.OrderBy(m => m.MethodName, StringComparer.Ordinal).ToList();
         }
     }
+#nullable disable
 
     public abstract class LVSvcTestBase
     {
@@ -55,7 +63,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
 
         protected static LVSvcModuleForm Form
         {
-            get { return (LVSvcModuleForm)Host.Form; }
+            get { return Host.Form; }
         }
 
         protected static Dai9063 Dai
@@ -95,6 +103,32 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             UI(() => System.ComponentModel.TypeDescriptor.GetProperties(Settings)[name].SetValue(Settings, value));
         }
 
+        // The grid's entry of a setting (the context the grid converts typed text with)
+        protected static GridItem GridItemOf(string name)
+        {
+            return UI(() =>
+            {
+                GridItem item = Find<PropertyGrid>(Form.SvcSettingsPanel, "propertyGrid").SelectedGridItem;
+                while (item.Parent != null)
+                {
+                    item = item.Parent;
+                }
+                return Flatten(item).First(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == name);
+            });
+        }
+
+        private static IEnumerable<GridItem> Flatten(GridItem item)
+        {
+            yield return item;
+            foreach (GridItem child in item.GridItems)
+            {
+                foreach (GridItem i in Flatten(child))
+                {
+                    yield return i;
+                }
+            }
+        }
+
         protected static string[] VisibleInGrid()
         {
             return UI(() => System.ComponentModel.TypeDescriptor.GetProperties(Settings).Cast<System.ComponentModel.PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n).ToArray());
@@ -110,9 +144,31 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             UI(() => control.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
+        // Clicks a menu item as LVModuleMenu hands it on (returns at once: the item may open a modal box)
         protected static void Menu(string id)
         {
-            UI(() => Form.GetType().GetMethod("OnMenuItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { null, new RaltaLia.Windows.Forms.LVModuleMenuEventArgs(id) }));
+            Form.BeginInvoke(new Action(() => Form.GetType().GetMethod("OnMenuItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { null, new RaltaLia.Windows.Forms.LVModuleMenuEventArgs(id) })));
+            UI(() => { });
+        }
+
+        protected static void MenuPopUp(string id)
+        {
+            UI(() => Form.GetType().GetMethod("OnMenuPopUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { null, new RaltaLia.Windows.Forms.LVModuleMenuEventArgs(id) }));
+        }
+
+        protected static bool Called(string call)
+        {
+            return Dai.GetCalls().Any(c => c.EndsWith(": " + call));
+        }
+
+        // Puts the SVC in TCR control with the ranges that every mode accepts, stopped
+        protected static void Reset()
+        {
+            Dai.SetInputRanges(RaltaLia.LVDacEms.LVEmsCommon.RangeSelection.E3High_I3Low_I4Low);
+            SetMode(LVEmsSvc.CtrlModeSVC.TCR_Control);
+            UI(() => Settings["StartStop"].Value = StartStopStatus.Stop);
+            WaitFor(() => Form.SvcGraphicPanel.ButtonStartStop.Enabled, "Start enabled");
+            Dai.ClearCalls();
         }
 
         // Answers the message box that the program shows, returns its text
@@ -124,7 +180,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
                 if (box != null)
                 {
-                    string text = string.Join(" ", AllControls(box).Select(c => c.Text));
+                    string text = string.Join(" ", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
                     box.Invoke(new Action(() => box.DialogResult = answer));
                     return text;
                 }
