@@ -183,8 +183,11 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             Menu("View.Settings");
             Assert.True(UI(() => Form.SvcSettingsPanel.IsHidden));
             MenuPopUp("View");
+            Assert.False(UI(() => MenuItemOf("View.Settings").Checked));
             Menu("View.Settings");
             Assert.False(UI(() => Form.SvcSettingsPanel.IsHidden));
+            MenuPopUp("View");
+            Assert.True(UI(() => MenuItemOf("View.Settings").Checked));
         }
 
         [Fact]

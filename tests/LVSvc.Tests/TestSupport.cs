@@ -144,16 +144,29 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             UI(() => control.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
-        // Clicks a menu item as LVModuleMenu hands it on (returns at once: the item may open a modal box)
+        // The window's menu item of that id
+        protected static MenuItem MenuItemOf(string id)
+        {
+            return UI(() =>
+            {
+                RaltaLia.Windows.Forms.LVModuleMenu menu = (RaltaLia.Windows.Forms.LVModuleMenu)Form.Menu;
+                return menu.MenuItems.Cast<MenuItem>().SelectMany(m => new[] { m }.Concat(m.MenuItems.Cast<MenuItem>())).First(m => menu.IdProvider.GetId(m) == id);
+            });
+        }
+
+        // Clicks an enabled menu item (returns at once: the item may open a modal box)
         protected static void Menu(string id)
         {
-            Form.BeginInvoke(new Action(() => Form.GetType().GetMethod("OnMenuItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { null, new RaltaLia.Windows.Forms.LVModuleMenuEventArgs(id) })));
+            MenuItem item = MenuItemOf(id);
+            Assert.True(UI(() => item.Enabled), id + " is disabled");
+            Form.BeginInvoke(new Action(item.PerformClick));
             UI(() => { });
         }
 
         protected static void MenuPopUp(string id)
         {
-            UI(() => Form.GetType().GetMethod("OnMenuPopUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, new object[] { null, new RaltaLia.Windows.Forms.LVModuleMenuEventArgs(id) }));
+            MenuItem item = MenuItemOf(id);
+            UI(() => typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, new object[] { EventArgs.Empty }));
         }
 
         protected static bool Called(string call)
