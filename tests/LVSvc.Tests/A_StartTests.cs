@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
+using RaltaLia.Instruments.LVSvc.Resources.Translation;
 using Xunit;
 
 namespace RaltaLia.Instruments.LVSvc.Tests
@@ -14,9 +15,8 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             Assert.True(UI(() => Form.Visible));
             Assert.Same(Settings, UI(() => Find<PropertyGrid>(Form.SvcSettingsPanel, "propertyGrid").SelectedObject));
             Assert.Contains("CtrlModeSVC", VisibleInGrid());
-            string status = UI(() => string.Join(" ", Find<StatusStrip>(Form, "statusStrip").Items.Cast<ToolStripItem>().Select(i => i.Text)));
-            Assert.Contains(Dai.GetModuleSerialNumber(), status);
-            Assert.Contains("connected", status);
+            string[] status = UI(() => Find<StatusStrip>(Form, "statusStrip").Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+            Assert.Equal(new[] { Strings.SerialNumberPrefix + Dai.GetModuleSerialNumber(), Strings.StateConnected }, status);
             Assert.Contains(Dai.GetCalls(), c => c.EndsWith("OpenSvc"));
         }
     }
