@@ -788,7 +788,7 @@ namespace RaltaLia.Instruments.LVSvc
             // 
             // viewRefreshMenu
             // 
-            this.viewRefreshMenu.Enabled = true;
+            this.viewRefreshMenu.Enabled = false;
             this.idProvider.SetId(this.viewRefreshMenu, "View.Refresh");
             this.viewRefreshMenu.Index = 5;
             this.viewRefreshMenu.Shortcut = System.Windows.Forms.Shortcut.F5;
@@ -797,7 +797,7 @@ namespace RaltaLia.Instruments.LVSvc
             // 
             // viewContinuousRefreshMenu
             // 
-            this.viewContinuousRefreshMenu.Enabled = true;
+            this.viewContinuousRefreshMenu.Enabled = false;
             this.idProvider.SetId(this.viewContinuousRefreshMenu, "View.ContinuousRefresh");
             this.viewContinuousRefreshMenu.Index = 6;
             this.viewContinuousRefreshMenu.Shortcut = System.Windows.Forms.Shortcut.F6;

@@ -113,12 +113,12 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             Click(Form.SvcGraphicPanel.ButtonStartStop);
             Click(Form.SvcGraphicPanel.ButtonTsc1);
             Assert.Equal(LVEmsSvc.TscState.ON, Dai.Tsc1);
-            Menu("View.Refresh");
+            Click(Form.SvcGraphicPanel.RefreshButton);
             WaitFor(() => Form.SvcGraphicPanel.PictureBoxTsc1On.Visible && Form.SvcGraphicPanel.PictureBoxTsc2Off.Visible, "TSC1 lamp on");
             Click(Form.SvcGraphicPanel.ButtonTsc1);
             Click(Form.SvcGraphicPanel.ButtonTsc2);
             Assert.Equal(new[] { LVEmsSvc.TscState.OFF, LVEmsSvc.TscState.ON }, new[] { Dai.Tsc1, Dai.Tsc2 });
-            Menu("View.Refresh");
+            Click(Form.SvcGraphicPanel.RefreshButton);
             WaitFor(() => Form.SvcGraphicPanel.PictureBoxTsc1Off.Visible && Form.SvcGraphicPanel.PictureBoxTsc2On.Visible, "TSC2 lamp on");
         }
 
@@ -138,7 +138,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             Assert.True(Called("RefreshSvc Reading"));
             Click(Form.SvcGraphicPanel.ContRefreshButton);
             Assert.True(UI(() => Form.SvcGraphicPanel.ContRefreshButton.Checked));
-            Menu("View.ContinuousRefresh");
+            Click(Form.SvcGraphicPanel.ContRefreshButton);
             Assert.False(UI(() => Form.SvcGraphicPanel.ContRefreshButton.Checked));
         }
 
