@@ -172,7 +172,7 @@ namespace RaltaLia.Instruments.LVSvc
         [DefaultValue((float)120.0)]
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(10.0f, 1.0f)]
-        [Validation(typeof(float), 180.0f, 240.0f, "0.0", false)]
+        [Validation(typeof(float), 90.0f, 150.0f, "0.0", false)]
         [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
                      "LKEY_125", "SVCVoltageCommand", "")]
         public float SVCReference
@@ -465,6 +465,7 @@ namespace RaltaLia.Instruments.LVSvc
                     moduleForm.SvcGraphicPanel.FirstKnobButton.SetValueNoEvent((float)this["FiringAngle"].Value);
                     break;
                 case "CtrlModeSVC":
+                    this.rangeTimer.SynchronizingObject = moduleForm;
                     this.rangeTimer.Start();
                     fctChanged = true;
                     this.UpdateInterface();
@@ -503,6 +504,7 @@ namespace RaltaLia.Instruments.LVSvc
                     moduleForm.SvcGraphicPanel.FirstKnobButton.SetValueNoEvent((float)this["SVCReference"].Value);
                     break;
                 case "SvcType":
+                    this.rangeTimer.SynchronizingObject = moduleForm;
                     this.rangeTimer.Start();
                     fctChanged = true;
                     moduleForm.DiagramPanel.UpdateDiagram();

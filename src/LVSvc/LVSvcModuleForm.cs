@@ -411,6 +411,16 @@ namespace RaltaLia.Instruments.LVSvc
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                this.timerRefresh.Dispose();
+                if (this.connectionsForm != null)
+                {
+                    this.connectionsForm.Dispose();
+                    this.controllerForm.Dispose();
+                    this.schematicForm.Dispose();
+                }
+            }
             base.Dispose(disposing);
         }
 

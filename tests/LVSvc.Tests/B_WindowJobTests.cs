@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 using RaltaLia.Instruments.LVSvc.Resources.Translation;
@@ -212,6 +213,9 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             Assert.True(SameImage(Images.SVC_Manual_Facade, Form.ConnectionsForm.Picture));
             UI(() => Form.ConnectionsForm.Close());
             Assert.False(UI(() => Form.ConnectionsForm.Visible));
+            FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+            UI(() => typeof(Form).GetMethod("OnFormClosing", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form.ConnectionsForm, new object[] { exit }));
+            Assert.False(exit.Cancel, "the hidden form stops the application's exit");
 
             SetMode(LVEmsSvc.CtrlModeSVC.J1_J2_Closed_Control);
             Click(Find<Button>(Form.DiagramPanel, "buttonController"));

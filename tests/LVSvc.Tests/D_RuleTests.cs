@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using RaltaLia.Acq;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using RaltaLia.Settings;
 using Xunit;
 
 namespace RaltaLia.Instruments.LVSvc.Tests
@@ -22,6 +23,13 @@ namespace RaltaLia.Instruments.LVSvc.Tests
             WaitFor(() => !Form.SvcGraphicPanel.ButtonStartStop.Enabled, "Start disabled");
             WaitFor(() => Form.SvcGraphicPanel.ButtonStartStop.Enabled, "Start enabled again");
             Assert.True(Called("SetInputRanges " + asked));
+        }
+
+        [Fact]
+        public void VoltageCommandDefaultIsInItsRangeBeforeTheHostSetsTheNetwork()
+        {
+            SettingItem reference = UI(() => new LVSvcSettings()["SVCReference"]);
+            Assert.InRange((float)reference.Value, reference.Bottom, reference.Up);
         }
 
         [Fact]

@@ -193,8 +193,10 @@ namespace RaltaLia.Instruments.LVSvc.Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
                 if (box != null)
                 {
+                    bool offTheWindowsThread = UI(() => box.InvokeRequired);
                     string text = string.Join(" ", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
                     box.Invoke(new Action(() => box.DialogResult = answer));
+                    Assert.False(offTheWindowsThread, "the message box is not on the window's thread");
                     return text;
                 }
                 Assert.True(DateTime.Now < end, "no message box");

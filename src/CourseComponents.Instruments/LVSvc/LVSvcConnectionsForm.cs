@@ -65,8 +65,12 @@ namespace RaltaLia.Instruments.LVSvc
         #region EventManagement
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            e.Cancel = true;
-            this.Hide();
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
+            base.OnFormClosing(e);
         }
 
         private void OnSettingsChanged(object obj, SettingEventArgs args)

@@ -99,8 +99,12 @@ namespace RaltaLia.Instruments.LVSvc
 		
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
-			e.Cancel = true;
-			this.Hide();
+			if (e.CloseReason == CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				this.Hide();
+			}
+			base.OnFormClosing(e);
 		}
 		#endregion
 		#region SettingsChanged
