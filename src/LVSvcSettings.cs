@@ -38,7 +38,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         //SVC VoltageRegulation
         private CtrlModeSVC ctrlModeSVC = CtrlModeSVC.TCR_Control;
-        private TscState tsc1 = 0, tsc2 = 0;
+        private TscState tsc1 = TscState.Closed, tsc2 = TscState.Closed;
         private float svcReference = (float)120.0;
         private float kp = (float)1.0;
         private float ki = (float)4.0;
@@ -72,7 +72,7 @@ namespace RaltaLia.Instruments.LVSvc
         [ReadOnly(false)]
         [DefaultValue(FunctionType.RegulationActivation)]
         [TypeConverter(typeof(EnumerationConverter))]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 2,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSelectionOrder,
             "LKEY_124", "LKEY_123", "")]
         public FunctionType SvcType
         {
@@ -93,7 +93,7 @@ namespace RaltaLia.Instruments.LVSvc
         [ReadOnly(false)]
         [DefaultValue(CtrlModeSVC.TCR_Control)]
         [TypeConverter(typeof(EnumerationConverter))]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
             "LKEY_125", "SVCControlModeSVC", "")]
         public CtrlModeSVC CtrlModeSVC
         {
@@ -114,7 +114,7 @@ namespace RaltaLia.Instruments.LVSvc
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(10.0f, 1.0f)]
         [Validation(typeof(float), 0.0f, 180.0f, "0.0", false)]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "FiringAngle", "")]
         public float FiringAngle
         {
@@ -133,7 +133,7 @@ namespace RaltaLia.Instruments.LVSvc
         [ReadOnly(false)]
         [DefaultValue(TscState.Closed)]
         [TypeConverter(typeof(EnumerationConverter))]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "SVCTsc1", "")]
         public TscState Tsc1
         {
@@ -152,7 +152,7 @@ namespace RaltaLia.Instruments.LVSvc
         [ReadOnly(false)]
         [DefaultValue(TscState.Closed)]
         [TypeConverter(typeof(EnumerationConverter))]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "SVCTsc2", "")]
         public TscState Tsc2
         {
@@ -173,7 +173,7 @@ namespace RaltaLia.Instruments.LVSvc
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(10.0f, 1.0f)]
         [Validation(typeof(float), 90.0f, 150.0f, "0.0", false)]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "SVCVoltageCommand", "")]
         public float SVCReference
         {
@@ -194,7 +194,7 @@ namespace RaltaLia.Instruments.LVSvc
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(0.1f, 0.01f)]
         [Validation(typeof(float), 0.0f, 10.0f, "0.00", false)]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "Kp", "")]
         public float Kp
         {
@@ -215,7 +215,7 @@ namespace RaltaLia.Instruments.LVSvc
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(0.1f, 0.01f)]
         [Validation(typeof(float), 0.0f, 200.0f, "0.00", false)]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "Ki", "")]
         public float Ki
         {
@@ -240,7 +240,7 @@ namespace RaltaLia.Instruments.LVSvc
         [TypeConverter(typeof(FloatTypeConverter))]
         [Step(1.0f, 1.0f)]
         [Validation(typeof(float), -90.0f, 90.0f, "0", false)]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "PhaseAdjuster", "")]
         public float PhaseAdjuster
         {
@@ -260,7 +260,7 @@ namespace RaltaLia.Instruments.LVSvc
         [ReadOnly(false)]
         [DefaultValue(StartStopStatus.Stop)]
         [TypeConverter(typeof(EnumerationConverter))]
-        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", 1,
+        [Translation("RaltaLia.Instruments.LVSvc.Resources.Translation.Strings", FunctionSettingsOrder,
                      "LKEY_125", "LKEY_129", "")]
         public StartStopStatus StartStop
         {
@@ -512,10 +512,9 @@ namespace RaltaLia.Instruments.LVSvc
 
                     this["FiringAngle"].ReadOnly = false;
                     this["FiringAngle"].Value = (float)180.0;
-                    int intseleection = (int)this["SvcType"].Value;
-                    switch (intseleection)
+                    switch ((FunctionType)this["SvcType"].Value)
                     {
-                        case 0:
+                        case FunctionType.RegulationActivation:
                             this["CtrlModeSVC"].Value = CtrlModeSVC.TCR_Control;
                             this["Tsc1"].Value = TscState.Opened;
                             this["Tsc2"].Value = TscState.Opened;
@@ -546,7 +545,7 @@ namespace RaltaLia.Instruments.LVSvc
             this["Ki"].Visible = false;
             this["PhaseAdjuster"].Visible = false;
 
-            this["StartStop"].ChangeCategory(Resources.Translation.Strings.LKEY_125, "LKEY_125", 1);
+            this["StartStop"].ChangeCategory(Resources.Translation.Strings.LKEY_125, "LKEY_125", FunctionSettingsOrder);
 
             switch ((FunctionType)this.svcType)
             {

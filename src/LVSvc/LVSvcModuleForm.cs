@@ -159,7 +159,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         public void releaseParent() 
         {
-            Win32.SetWindowLong(this.Handle, Win32.GWW_HWNDPARENT, (IntPtr)0);
+            Win32.SetWindowLong(this.Handle, Win32.GWW_HWNDPARENT, IntPtr.Zero);
         }
 
         public void GetTableSetting(ref string instrument, ref string instrumentName, ref ArrayList setting)
