@@ -547,7 +547,7 @@ namespace RaltaLia.Instruments.LVSvc
 
             this["StartStop"].ChangeCategory(Resources.Translation.Strings.LKEY_125, "LKEY_125", FunctionSettingsOrder);
 
-            switch ((FunctionType)this.svcType)
+            switch (this.svcType)
             {
                 case FunctionType.RegulationActivation:
                     this["StartStop"].Visible = true;
@@ -663,7 +663,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         private void OnTimerRange(object source, ElapsedEventArgs e)
         {
-            LVSvc applicationSvc = (LVSvc)LVApp.GetApp(typeof(LVSvc));
+            LVSvc applicationSvc = LVSvc.GetApp();
             LVModule LVSvcMod = LVSvc.GetApp().Module;
             LVSvcModuleForm moduleForm = (LVSvcModuleForm)LVSvcMod.ModuleForm;
             FunctionType fct = (FunctionType)this["SvcType"].Value;

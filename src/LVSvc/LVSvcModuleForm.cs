@@ -450,7 +450,7 @@ namespace RaltaLia.Instruments.LVSvc
             settingsPanel = new LVSvcSettingsPanel();
 
             settingsPanel.SetSerialNumber(this.moduleEms.GetModuleSerialNumber());
-            settingsPanel.DockAreas = ((DockAreas)((((DockAreas.Float | DockAreas.DockLeft) | DockAreas.DockRight) | DockAreas.DockTop | DockAreas.DockBottom)));
+            settingsPanel.DockAreas = DockAreas.Float | DockAreas.DockLeft | DockAreas.DockRight | DockAreas.DockTop | DockAreas.DockBottom;
             settingsPanel.InitGrid(settings);
             settingsPanel.Show(this.dockPanel, DockState.DockRight);
 
@@ -508,9 +508,9 @@ namespace RaltaLia.Instruments.LVSvc
             IFactory moduleFactory = module.AcqFactory;
             this.moduleEms = (IEmsDaiController)(moduleFactory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index));
 
-            IntPtr hWnd = ((LVApp)LVSvc.GetApp()).GetWndParent();
+            IntPtr hWnd = LVSvc.GetApp().GetWndParent();
             Win32.SetActiveWindow(hWnd.ToInt32());
-            Win32.SetFocus(((LVApp)LVSvc.GetApp()).GetWndParent().ToInt32());
+            Win32.SetFocus(LVSvc.GetApp().GetWndParent().ToInt32());
 
             settingsSvc["StartStop"].Value = StartStopStatus.Stop;
             settingsSvc.WriteAllSettings();

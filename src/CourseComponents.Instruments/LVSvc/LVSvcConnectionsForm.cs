@@ -21,7 +21,7 @@ namespace RaltaLia.Instruments.LVSvc
             this.InitializeComponent();
 
             this.Text = Resources.Translation.Strings.FormConnections;
-            this.settings = ((LVSvcModuleForm)((LVApp)LVSvc.GetApp()).MainForm).SettingsSvc;
+            this.settings = ((LVSvcModuleForm)LVSvc.GetApp().MainForm).SettingsSvc;
             this.settings["CtrlModeSVC"].SettingsChanged += new SettingsHandler(this.OnSettingsChanged);
             this.SelectImageFromSvcType();
         }

@@ -21,7 +21,7 @@ namespace RaltaLia.Instruments.LVSvc
             this.InitializeComponent();
 			
 			this.pictureDiagram.Image = Resources.Translation.Images.SVC_Voltage_Scada_Schematic;
-			this.settings = ((LVSvcModuleForm)((LVApp)LVSvc.GetApp()).MainForm).SettingsSvc;
+			this.settings = ((LVSvcModuleForm)LVSvc.GetApp().MainForm).SettingsSvc;
 			this.settings["CtrlModeSVC"].SettingsChanged += new SettingsHandler(this.OnSettingsChanged);
 		}			
 		

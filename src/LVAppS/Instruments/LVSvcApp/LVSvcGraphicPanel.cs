@@ -238,7 +238,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         private void OnLoad(Object sender, EventArgs e)
         {
-            moduleForm = (LVSvcModuleForm)((LVApp)RaltaLia.Instruments.LVSvc.LVSvc.GetApp()).MainForm;
+            moduleForm = (LVSvcModuleForm)LVSvc.GetApp().MainForm;
             moduleForm.SvcGraphicPanel.FirstKnobButton.SetValueNoEvent((float)moduleForm.SettingsSvc["FiringAngle"].Value);
             moduleForm.SettingsSvc["CtrlModeSVC"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             moduleForm.SettingsSvc["SvcType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
@@ -312,14 +312,14 @@ namespace RaltaLia.Instruments.LVSvc
         // OnSettingsChanged: Called whenever a setting has been changed
         private void OnSettingsChanged(Object obj, SettingEventArgs args)
         {
-            LVSvc module = (LVSvc)LVApp.GetApp(typeof(LVSvc));
+            LVSvc applicationSvc = LVSvc.GetApp();
             switch (args.Setting.Name)
             {
                 case "SvcType":
                 case "CtrlModeSVC":
                     {
                         UpdateMeters();
-                        module.SendSettingsForDataTableChanged();
+                        applicationSvc.SendSettingsForDataTableChanged();
                         break;
                     }
                 case "StartStop":

@@ -29,12 +29,10 @@ namespace RaltaLia.Instruments.LVSvc
         public void AssignValuesToSettings(LVSvcSettings settings, LVSvcSerializable svcDeserialize)
         {
             // Check whether called on main thread
-            if (((LVSvcModuleForm)LVSvc.GetApp().MainForm).InvokeRequired)
+            if (LVSvc.GetApp().MainForm.InvokeRequired)
             {
-                LVSvcModuleForm mp = (LVSvcModuleForm)LVSvc.GetApp().MainForm;
                 LVSvcHelper.MethodInvoker_AssignValuesToSettings d = this.AssignValuesToSettings;
-                Object[] paramArray = new Object[] {settings, svcDeserialize };
-                mp.BeginInvoke(d, paramArray);
+                LVSvc.GetApp().MainForm.BeginInvoke(d, new Object[] { settings, svcDeserialize });
                 return;
             }
 

@@ -161,7 +161,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         protected IAcqDataProvider InitializeData()
         {
-            LVSvc svc = (LVSvc)LVApp.GetApp(typeof(LVSvc));
+            LVSvc svc = LVSvc.GetApp();
             LVBasicAcqDataProvider adp = null;
             IFactory factory = svc.AcqFactory;
             adp = (LVBasicAcqDataProvider)factory.CreateMultiInstance(typeof(LVBasicAcqDataProvider), module9063Index, null);
@@ -173,7 +173,7 @@ namespace RaltaLia.Instruments.LVSvc
 
         protected IAcqDataProvider InitializeDataScada()
         {
-            LVSvc svc = (LVSvc)LVApp.GetApp(typeof(LVSvc));
+            LVSvc svc = LVSvc.GetApp();
             LVBasicAcqDataProvider adp = null;
             IFactory factory = svc.AcqFactory;
 
