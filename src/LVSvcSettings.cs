@@ -293,7 +293,6 @@ namespace RaltaLia.Instruments.LVSvc
             IEmsDaiController daiController
                      = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
 
-            FunctionType fct = (FunctionType)this["SvcType"].Value;
             ErrorType error = ErrorType.SUCCESS;
 
             switch (name)
@@ -382,10 +381,6 @@ namespace RaltaLia.Instruments.LVSvc
         /// </summary>
         public override void WriteAllSettings()
         {
-            LVSvcModule LVSvcMod = LVSvc.GetApp().Module;
-            RaltaLia.AcqInterfaces.IFactory factory = LVSvcMod.AcqFactory;
-            IEmsDaiController daiController = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
-
             this.WriteSetting("StartStop");
             this.WriteSetting("FiringAngle");
             this.WriteSetting("CtrlModeSVC");
@@ -447,8 +442,6 @@ namespace RaltaLia.Instruments.LVSvc
         {
             LVSvcModule LVSvcMod = LVSvc.GetApp().Module;
             LVSvcModuleForm moduleForm = (LVSvcModuleForm)LVSvcMod.ModuleForm;
-            RaltaLia.AcqInterfaces.IFactory factory = LVSvcMod.AcqFactory;
-            IEmsDaiController daiController = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
 
             this.WriteSetting(args.Setting.PropertyName);
 
@@ -534,8 +527,6 @@ namespace RaltaLia.Instruments.LVSvc
         {
             LVSvcModule LVSvcMod = LVSvc.GetApp().Module;
             LVSvcModuleForm moduleForm = (LVSvcModuleForm)LVSvcMod.ModuleForm;
-            RaltaLia.AcqInterfaces.IFactory factory = LVSvcMod.AcqFactory;
-            IEmsDaiController daiController = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
 
             this["StartStop"].Visible = false;
             this["CtrlModeSVC"].Visible = false;
@@ -666,7 +657,6 @@ namespace RaltaLia.Instruments.LVSvc
             LVSvc applicationSvc = LVSvc.GetApp();
             LVModule LVSvcMod = LVSvc.GetApp().Module;
             LVSvcModuleForm moduleForm = (LVSvcModuleForm)LVSvcMod.ModuleForm;
-            FunctionType fct = (FunctionType)this["SvcType"].Value;
             RaltaLia.AcqInterfaces.IFactory factory = LVSvcMod.AcqFactory;
             IEmsDaiController daiController = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
 

@@ -202,9 +202,6 @@ namespace RaltaLia.Instruments.LVSvc
 
         public void GetTableData(ref ArrayList data)
         {
-            LVModule module = LVSvc.GetApp().Module;
-            string app = LVSvc.GetApp().GetType().Name;
-            LVRecordData record = new LVRecordData();
             LVEmsSvc.FunctionType fctType = (LVEmsSvc.FunctionType)this.settings["SvcType"].Value;
             LVEmsSvc.CtrlModeSVC ctrlMode = (LVEmsSvc.CtrlModeSVC)this.settings["CtrlModeSVC"].Value;
 

@@ -23,7 +23,6 @@ namespace RaltaLia.Instruments.LVSvc
         private LVLanguagePropertyProvider languageProvider;
         private PropertyGrid propertyGrid;
         private Label labelSerialNumber;
-        private LVSvcSettings settings;
 
         #endregion
 
@@ -47,7 +46,6 @@ namespace RaltaLia.Instruments.LVSvc
 
         public void InitGrid(LVSvcSettings settings)
         {
-            this.settings = settings;
             foreach (PropertyInfo property in settings.GetType().GetProperties())
             {
                 if (property.IsDefined(typeof(TranslationAttribute), true))

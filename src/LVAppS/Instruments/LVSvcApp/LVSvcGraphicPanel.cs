@@ -177,9 +177,6 @@ namespace RaltaLia.Instruments.LVSvc
         // Update the knob, switch, and meters position according to the knobs and meters visibility
         public void UpdateKnobsAndMetersPosition()
         {
-            LVSvcModule module = LVSvc.GetApp().Module;
-            LVSvcModuleForm mForm = (LVSvcModuleForm)module.ModuleForm;
-            FunctionType svcType = (FunctionType)moduleForm.SettingsSvc["SvcType"].Value;
             int position = 12;
             if (firstKnobGrpBox.Visible)
             {

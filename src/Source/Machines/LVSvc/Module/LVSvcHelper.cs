@@ -46,14 +46,14 @@ namespace RaltaLia.Instruments.LVSvc
             lock (settings)
             {
                 settings["SvcType"].Value = (LVEmsSvc.FunctionType)svcDeserialize.SvcType;
-                settings["FiringAngle"].Value = (float)svcDeserialize.FiringAngle;
+                settings["FiringAngle"].Value = svcDeserialize.FiringAngle;
                 settings["StartStop"].Value = StartStopStatus.Stopped;
                 settings["CtrlModeSVC"].Value = (LVEmsSvc.CtrlModeSVC)svcDeserialize.CtrlModeSVC;
                 settings["Tsc1"].Value = (LVEmsSvc.TscState)svcDeserialize.Tsc1;
                 settings["Tsc2"].Value = (LVEmsSvc.TscState)svcDeserialize.Tsc2;
-                settings["SVCReference"].Value = (float)svcDeserialize.SVCReference;
-                settings["Kp"].Value = (float)svcDeserialize.Kp;
-                settings["Ki"].Value = (float)svcDeserialize.Ki;
+                settings["SVCReference"].Value = svcDeserialize.SVCReference;
+                settings["Kp"].Value = svcDeserialize.Kp;
+                settings["Ki"].Value = svcDeserialize.Ki;
             }
         }
 
