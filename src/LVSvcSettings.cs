@@ -697,8 +697,8 @@ namespace RaltaLia.Instruments.LVSvc
                                     if (daiOpened)
                                     {
                                         textAlert = Resources.Translation.Strings.WarningRangeE4HE3H + "\n\n" + Resources.Translation.Strings.RangeChangingOption;
-                                        DialogResult supp = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
-                                        if (supp == DialogResult.Yes)
+                                        DialogResult answer = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
+                                        if (answer == DialogResult.Yes)
                                         {
                                             applicationSvc.SendRangeUpdateNeeded(RangeSelection.E3E4HighI3I4High);
                                         }
@@ -730,8 +730,8 @@ namespace RaltaLia.Instruments.LVSvc
                                     if (daiOpened)
                                     {
                                         textAlert = Resources.Translation.Strings.WarningRangeE4HI3LI4L + "\n\n" + Resources.Translation.Strings.RangeChangingOption;
-                                        DialogResult supp = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
-                                        if (supp == DialogResult.Yes)
+                                        DialogResult answer = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
+                                        if (answer == DialogResult.Yes)
                                         {
                                             applicationSvc.SendRangeUpdateNeeded(RangeSelection.E3High_I3Low_I4Low);
                                         }
@@ -764,8 +764,8 @@ namespace RaltaLia.Instruments.LVSvc
                                     if (daiOpened)
                                     {
                                         textAlert = Resources.Translation.Strings.WarningRangeE4H + "\n\n" + Resources.Translation.Strings.RangeChangingOption;
-                                        DialogResult supp = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
-                                        if (supp == DialogResult.Yes)
+                                        DialogResult answer = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
+                                        if (answer == DialogResult.Yes)
                                         {
                                             applicationSvc.SendRangeUpdateNeeded(RangeSelection.E3High);
                                         }
@@ -800,8 +800,8 @@ namespace RaltaLia.Instruments.LVSvc
                             if (daiOpened)
                             {
                                 textAlert = Resources.Translation.Strings.WarningRangeE4L + "\n\n" + Resources.Translation.Strings.RangeChangingOption;
-                                DialogResult supp = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
-                                if (supp == DialogResult.Yes)
+                                DialogResult answer = MessageBox.Show(moduleForm, textAlert, Resources.Translation.Strings.LKEY_102, MessageBoxButtons.YesNo);
+                                if (answer == DialogResult.Yes)
                                 {
                                     applicationSvc.SendRangeUpdateNeeded(RangeSelection.E3Low);
                                 }

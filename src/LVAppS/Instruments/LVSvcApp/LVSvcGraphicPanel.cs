@@ -43,7 +43,6 @@ namespace RaltaLia.Instruments.LVSvc
         private PictureBox pictureBoxTsc2Off;
         private PictureBox pictureBoxTsc1On;
         private PictureBox pictureBoxTsc1Off;
-        private float meter2Data;
         #endregion Variables
         public LVSvcGraphicPanel()
         {
