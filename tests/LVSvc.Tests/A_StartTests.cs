@@ -10,7 +10,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
     public class A_StartTests : LVSvcTestBase
     {
         [Fact]
-        public void Job01_StartOpensTheWindowWithTheGridAndTheDaiSerialNumber()
+        public void StartOpensTheWindowWithTheGridAndTheDaiSerialNumber()
         {
             Assert.True(UI(() => Form.Visible));
             Assert.Same(Settings, UI(() => Find<PropertyGrid>(Form.SvcSettingsPanel, "propertyGrid").SelectedObject));

@@ -13,16 +13,16 @@ using Xunit;
 using Xunit.Sdk;
 using Xunit.v3;
 
-[assembly: TestClassOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
-[assembly: TestCollectionOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
-[assembly: TestMethodOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.ByNameOrderer))]
+[assembly: TestClassOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.TestOrderer))]
+[assembly: TestCollectionOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.TestOrderer))]
+[assembly: TestMethodOrderer(typeof(RaltaLia.Instruments.LVSvc.Tests.TestOrderer))]
 
 namespace RaltaLia.Instruments.LVSvc.Tests
 {
-    // The tests share one program, started once as the host stand-in starts it; they run in name order
-    // (File > Close, which ends the program, runs last).
+    // The tests share one program, started once as the host stand-in starts it; the classes run in name order
+    // (File > Close, which ends the program, runs last) and each class's tests in the order they are written.
 #nullable enable
-    public class ByNameOrderer : ITestCollectionOrderer, ITestClassOrderer, ITestMethodOrderer
+    public class TestOrderer : ITestCollectionOrderer, ITestClassOrderer, ITestMethodOrderer
     {
         public IReadOnlyCollection<TTestCollection> OrderTestCollections<TTestCollection>(IReadOnlyCollection<TTestCollection> testCollections) where TTestCollection : notnull, ITestCollection
         {
@@ -36,7 +36,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
 
         public IReadOnlyCollection<TTestMethod> OrderTestMethods<TTestMethod>(IReadOnlyCollection<TTestMethod> testMethods) where TTestMethod : notnull, ITestMethod
         {
-            return testMethods.OrderBy(m => m.MethodName, StringComparer.Ordinal).ToList();
+            return testMethods.OrderBy(m => ((IXunitTestMethod)m).Method.MetadataToken).ToList();
         }
     }
 #nullable disable

@@ -8,7 +8,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
     public class Z_CloseTests : LVSvcTestBase
     {
         [Fact]
-        public void Job09_FileCloseStopsWritesAllSettingsAndClosesTheSvc()
+        public void FileCloseStopsWritesAllSettingsAndClosesTheSvc()
         {
             Reset();
             Click(Form.SvcGraphicPanel.ButtonStartStop);

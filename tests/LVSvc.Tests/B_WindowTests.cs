@@ -12,13 +12,13 @@ using Xunit;
 
 namespace RaltaLia.Instruments.LVSvc.Tests
 {
-    public class B_WindowJobTests : LVSvcTestBase
+    public class B_WindowTests : LVSvcTestBase
     {
         [Theory]
         [InlineData(LVEmsSvc.CtrlModeSVC.TCR_Control, "CtrlModeSVC FiringAngle StartStop SvcType Tsc1 Tsc2")]
         [InlineData(LVEmsSvc.CtrlModeSVC.J1_J2_Closed_Control, "CtrlModeSVC Ki Kp StartStop SVCReference SvcType")]
         [InlineData(LVEmsSvc.CtrlModeSVC.TSC_Control, "CtrlModeSVC Ki Kp PhaseAdjuster StartStop SvcType")]
-        public void Job02_ControlModeShowsItsSettingsKnobButtonsDiagramAndWritesTheDai(LVEmsSvc.CtrlModeSVC mode, string shown)
+        public void ControlModeShowsItsSettingsKnobButtonsDiagramAndWritesTheDai(LVEmsSvc.CtrlModeSVC mode, string shown)
         {
             Reset();
             SetMode(mode == LVEmsSvc.CtrlModeSVC.TCR_Control ? LVEmsSvc.CtrlModeSVC.J1_J2_Closed_Control : mode);
@@ -52,7 +52,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job03_KnobAndGridSetTheFiringAngleAndVoltageCommand()
+        public void KnobAndGridSetTheFiringAngleAndVoltageCommand()
         {
             Reset();
             LVKnobBtn knob = Form.SvcGraphicPanel.FirstKnobButton;
@@ -71,7 +71,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job03_ValueOutsideTheRangeIsRefusedAndNotWritten()
+        public void ValueOutsideTheRangeIsRefusedAndNotWritten()
         {
             Reset();
             object angle = UI(() => Settings["FiringAngle"].Value);
@@ -83,7 +83,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job04_GainsTypedInTheGridReachTheDai()
+        public void GainsTypedInTheGridReachTheDai()
         {
             Reset();
             SetMode(LVEmsSvc.CtrlModeSVC.TSC_Control);
@@ -94,7 +94,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job05_StartStopButtonPowersTheSvcAndStopRefreshesBothPools()
+        public void StartStopButtonPowersTheSvcAndStopRefreshesBothPools()
         {
             Reset();
             Click(Form.SvcGraphicPanel.ButtonStartStop);
@@ -108,7 +108,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job06_TscButtonsSwitchTheCapacitorsAndTheLampsFollow()
+        public void TscButtonsSwitchTheCapacitorsAndTheLampsFollow()
         {
             Reset();
             Click(Form.SvcGraphicPanel.ButtonStartStop);
@@ -124,7 +124,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job07_MeterShowsTheFiringAngleReadBackUnderContinuousRefresh()
+        public void MeterShowsTheFiringAngleReadBackUnderContinuousRefresh()
         {
             Reset();
             SetInGrid("FiringAngle", 90f);
@@ -144,7 +144,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job08_WrongInputRangesDisableStartUntilTheHostSetsThem()
+        public void WrongInputRangesDisableStartUntilTheHostSetsThem()
         {
             Reset();
             Dai.SetInputRanges(RangeSelection.E3E4HighI3I4High);
@@ -156,7 +156,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job08_WithTheDaiWindowOpenTheHostIsAskedFirstAndNoKeepsTheRanges()
+        public void WithTheDaiWindowOpenTheHostIsAskedFirstAndNoKeepsTheRanges()
         {
             Reset();
             Dai.SetInputRanges(RangeSelection.E3E4HighI3I4High);
@@ -177,7 +177,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job09_ViewSettingsHidesAndShowsTheGrid()
+        public void ViewSettingsHidesAndShowsTheGrid()
         {
             Reset();
             MenuPopUp("View");
@@ -192,7 +192,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job09_ZoomScalesTheDiagramAndHelpShowsItsMessage()
+        public void ZoomScalesTheDiagramAndHelpShowsItsMessage()
         {
             LVSmoothImage picture = Find<LVSmoothImage>(Form.DiagramPanel, "pictureDiagram");
             int width = UI(() => picture.Width);
@@ -205,7 +205,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job10_DiagramAndScadaControlsOpenTheImageFormsOfTheMode()
+        public void DiagramAndScadaControlsOpenTheImageFormsOfTheMode()
         {
             Reset();
             Click(Find<Button>(Form.DiagramPanel, "buttonConnections"));

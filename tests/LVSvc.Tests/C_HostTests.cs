@@ -14,10 +14,10 @@ using Xunit;
 
 namespace RaltaLia.Instruments.LVSvc.Tests
 {
-    public class C_HostJobTests : LVSvcTestBase
+    public class C_HostTests : LVSvcTestBase
     {
         [Fact]
-        public void Job11_ScadaShowsTheMeteredValuesAndNormalGoesBack()
+        public void ScadaShowsTheMeteredValuesAndNormalGoesBack()
         {
             Reset();
             SetMode(LVEmsSvc.CtrlModeSVC.J1_J2_Closed_Control);
@@ -35,7 +35,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job12_ConnectionStateOfThisDaiAndReconnect()
+        public void ConnectionStateOfThisDaiAndReconnect()
         {
             Reset();
             ToolStripItem state = UI(() => Find<StatusStrip>(Form, "statusStrip").Items[1]);
@@ -68,7 +68,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         [InlineData("OpenInternational", 160f, 440f, 280f, 50f)]
         [InlineData("Open230VAC", 180f, 475f, 300f, 50f)]
         [InlineData("Open120VAC", 160f, 440f, 280f, 60f)]
-        public void Job13_NetworkSetsTheVoltageCommandRangeAndTheMeteringFrequency(string network, float bottom, float up, float value, float frequency)
+        public void NetworkSetsTheVoltageCommandRangeAndTheMeteringFrequency(string network, float bottom, float up, float value, float frequency)
         {
             Host.Execute("network " + network);
             Assert.Equal(new[] { bottom, up, value }, UI(() => new[] { Settings["SVCReference"].Bottom, Settings["SVCReference"].Up, (float)Settings["SVCReference"].Value }));
@@ -79,7 +79,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job14_TheSvcTypeCanBeChosenOnlyWhenItsPackageIsActive()
+        public void TheSvcTypeCanBeChosenOnlyWhenItsPackageIsActive()
         {
             Reset();
             GridItem svcType = GridItemOf("SvcType");
@@ -97,7 +97,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job15_TablePrintsTheShownColumnsAndAModeChangeTellsTheHost()
+        public void TablePrintsTheShownColumnsAndAModeChangeTellsTheHost()
         {
             Reset();
             string table = Host.Execute("table");
@@ -121,7 +121,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job16_SaveAndOpenRestoreTheWindowTheGridAndTheDai()
+        public void SaveAndOpenRestoreTheWindowTheGridAndTheDai()
         {
             string file = Path.GetTempFileName();
             Reset();
@@ -145,7 +145,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job17_LangTranslatesTheWindow()
+        public void LangTranslatesTheWindow()
         {
             UI(() => Form.Text = "Svc");
             Host.Execute("lang fr");
@@ -157,7 +157,7 @@ namespace RaltaLia.Instruments.LVSvc.Tests
         }
 
         [Fact]
-        public void Job18_ErrorReachesTheDaiAndStopStopsTheSvc()
+        public void ErrorReachesTheDaiAndStopStopsTheSvc()
         {
             Reset();
             Host.Execute("error OVERCURRENT");
